@@ -1,0 +1,7 @@
+using System.Data.SqlClient;
+
+class DBConnection
+{
+    public string DBPoolConString;
+    public string DBNonPoolConString;    
+}
