@@ -817,18 +817,8 @@ public class BasePage : System.Web.UI.Page
     }
     public string DecodeFrom64(string encodedData)
     {
-        Encoding encoding = Encoding.GetEncoding(encodedData);
-        string toEncodeAsBytes = "";
-        for (int i = 0; i <= 255; i++)
-        {
-            Byte[] bytes = new Byte[1];
-            bytes[0] = (byte)i;
-            Byte[] arr1 = bytes;
-            char[] chararr = encoding.GetString(arr1).ToCharArray();
-            Byte[] arr2 = encoding.GetBytes(chararr);
-            toEncodeAsBytes = arr2.ToString();
-        }
-        string returnValue = toEncodeAsBytes;
+        byte[] encodedDataAsBytes = Convert.FromBase64String(encodedData);
+        string returnValue = Encoding.UTF8.GetString(encodedDataAsBytes);
         return returnValue;
     }
 
@@ -885,10 +875,10 @@ public class BasePage : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            if (AlravanCurrentUser.UserId > 0)
+            if (CurrentUser.UserId > 0)
             {
                 string strFile = Request.Url.Segments[Request.Url.Segments.Length - 1];
-                DataRow[] drmm = AlravanCurrentUser.MenuDataTable.Select("PageName like '%" + strFile.Replace("'", "''") + "%'");
+                DataRow[] drmm = CurrentUser.MenuDataTable.Select("PageName like '%" + strFile.Replace("'", "''") + "%'");
                 if (drmm.Length > 0)
                 {
                     MenuId = Util.String2Int(drmm[0]["PageID"].ToString());
@@ -914,7 +904,7 @@ public class BasePage : System.Web.UI.Page
     {
         if (Master is BaseMasterPage)
         {
-            DataRow[] UserRights = AlravanCurrentUser.UserRightsData.Select("PageID=" + MenuId);
+            DataRow[] UserRights = CurrentUser.UserRightsData.Select("PageID=" + MenuId);
             if (UserRights.Length > 0)
             {
                 DataRow User = UserRights[0];

@@ -93,8 +93,8 @@ public class BaseUserControl : System.Web.UI.UserControl, ICommonUserCtl
         }
     }
     /// <summary>
-    /// On a BasePage the page's own message handling is used; otherwise the text goes straight into
-    /// a JavaScript alert, so a quote in strMessage breaks the script.
+    /// On a BasePage the page's own message handling is used; otherwise the text goes into
+    /// a JavaScript alert, its quotes escaped.
     /// </summary>
     public void DisplayMessageBox(string strMessage)
     {    //	Displaying MessageBox from pages
@@ -105,6 +105,7 @@ public class BaseUserControl : System.Web.UI.UserControl, ICommonUserCtl
         }
         else
         {
+            strMessage = strMessage.Replace("'", "\\'");
             // The fixed key "alert" means a second call on the same request with this control type
             // registers nothing more.
             this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(),

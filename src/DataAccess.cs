@@ -208,7 +208,7 @@ public class DataAccess : MVPClassLib.DataAccess.IDataAccess
             }
             catch (SqlException)
             {
-                if (sqlConn.State != ConnectionState.Closed)
+                if (sqlConn.State == ConnectionState.Closed)
                 {
                     sqlConn.Close();
                     sqlConn = new SqlConnection(getnonPoolConString());
@@ -251,7 +251,7 @@ public class DataAccess : MVPClassLib.DataAccess.IDataAccess
         string[] enumNames = typeof(SqlDbType).GetEnumNames();
 
         //iterate over the names to see if the input string value matches any of the enum types
-        for (int i = 0; i < enumNames.Length - 1; i++)
+        for (int i = 0; i < enumNames.Length; i++)
         {
             //if matching, convert and break!
             if (enumNames[i].ToUpper() == strName.ToUpper())

@@ -1,0 +1,6 @@
+namespace MVPClassLib
+{
+    public interface ICommonUserCtl
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace MVPClassLib.DataAccess
+{
+    public interface IDataAccess
+    {
+    }
+}
