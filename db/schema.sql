@@ -27,7 +27,7 @@ CREATE TABLE IF NOT EXISTS UserRights (
     PRIMARY KEY (UserId, PageID)
 );
 
-INSERT IGNORE INTO Users VALUES (1, 'admin', 'admin', 'admin@localhost');
+INSERT IGNORE INTO Users VALUES (1, 'admin', 'admin', 'admin@example.com');
 INSERT IGNORE INTO Menus VALUES (1, 'Default.aspx', 'Service Forms');
 INSERT IGNORE INTO UserRights VALUES (1, 1, 1, 1, 1, 0);
 

@@ -6,6 +6,8 @@ using System.Web.UI.HtmlControls;
 using System.Text.RegularExpressions;
 using System.Net.Mail;
 using System.Net;
+using System.Net.Configuration;
+using System.Configuration;
 
 public class Mailer
 {
@@ -17,6 +19,9 @@ public class Mailer
     /// <param name="strHtml"></param>
     public static void SendMail(string toMail, string strSubject, string strHtml)
     {
+        SmtpSection smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+        SendMail(toMail, strSubject, strHtml, "", smtp.From, smtp.Network.UserName, smtp.Network.Password,
+            smtp.Network.Host, smtp.Network.Port.ToString());
     }
     public static void SendMail(string toMail, string strSubject, string strHtml, string strCC,
                 string FromMail, string MailUser, string Password,
