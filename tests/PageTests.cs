@@ -68,9 +68,14 @@ public class PageTests : IDisposable
     }
 
     [Fact]
-    public void DecodeFrom64GivesTheUtf8Text()
+    public void SmallPageHelpersDecodeBase64AndFollowTheMode()
     {
-        Assert.Equal("Zürich, 1,5", new BasePage().DecodeFrom64("WsO8cmljaCwgMSw1"));
+        BasePage page = new BasePage();
+        Assert.Equal("Zürich, 1,5", page.DecodeFrom64("WsO8cmljaCwgMSw1"));
+        Assert.Equal(" --- Select --- ", page.GiveSelectItem().Text);
+        Assert.False(page.bolEnableDisable);
+        page.frmMode = BasePage.FormMode.Edit;
+        Assert.True(page.bolEnableDisable);
     }
 
     [Fact]
@@ -122,12 +127,18 @@ public class PageTests : IDisposable
     }
 
     [Fact]
-    public void MessageBoxEscapesQuotesOnAPageAndOffIt()
+    public void ClientScriptsEscapeQuotesAndAControlHandsThemToItsPage()
     {
         NewContext();
         BasePage page = new BasePage();
-        page.DisplayMessageBox("it's done");
+        page.FormName = "Orders";
+        BaseUserControl pageControl = new BaseUserControl();
+        pageControl.Page = page;
+        pageControl.DisplayMessageBox("it's done");
+        pageControl.CallJavaScriptFunction("go();");
         Assert.Contains("alert('it\\'s done');", ClientScripts(page));
+        Assert.Contains("go();", ClientScripts(page));
+        Assert.Equal("Orders", pageControl.FormName);
         Page plainPage = new Page();
         BaseUserControl control = new BaseUserControl();
         control.Page = plainPage;

@@ -75,7 +75,7 @@ public class SiteTests
     [Fact]
     public void SaveMailsTheRenderedFormToTheUserAndConfirmsIt()
     {
-        int intFormNo = new System.Random().Next(1000, 1000000);
+        int intFormNo = new System.Random().Next(1000, int.MaxValue);
         SignIn("Default.aspx?FormNo=" + intFormNo, "admin");
         Post(new Dictionary<string, string> { { "ctl00$AddButton", "Add" } });
         Post(new Dictionary<string, string> { { "ctl00$SaveButton", "Save" } });

@@ -2,17 +2,14 @@ namespace AlravanMVP.General
 {
     public class CommonFunctions
     {
-        protected DataAccess DAL;
-
         public CommonFunctions(DataAccess objDAL)
         {
-            DAL = objDAL;
         }
     }
 
-    public class AdminCommonFunctions : CommonFunctions
+    public class AdminCommonFunctions
     {
-        public AdminCommonFunctions(DataAccess objDAL) : base(objDAL)
+        public AdminCommonFunctions(DataAccess objDAL)
         {
         }
     }
