@@ -43,7 +43,7 @@ public class BasePage : System.Web.UI.Page
     {
         get
         {
-            return Path.GetFileName(Request.RawUrl);
+            return Path.GetFileName(Request.Path);
         }
     }
     /// <summary>
@@ -445,16 +445,16 @@ public class BasePage : System.Web.UI.Page
     {
         get
         {
-            object objValue = ViewState["MailPass"];
+            object objValue = Session["MailPass"];
             if (objValue == null)
             {
-                ViewState["MailPass"] = "Error";
+                Session["MailPass"] = "Error";
             }
-            return ViewState["MailPass"].ToString();
+            return Session["MailPass"].ToString();
         }
         set
         {
-            ViewState["MailPass"] = value;
+            Session["MailPass"] = value;
         }
     }    
     #endregion
@@ -732,7 +732,7 @@ public class BasePage : System.Web.UI.Page
     /// <param name="strMessage">strMessage to be shown in Message box</param>
     public void DisplayMessageBox(string strMessage)
     {
-        strMessage = strMessage.Replace("'", "\\'");
+        strMessage = HttpUtility.JavaScriptStringEncode(strMessage);
         ScriptManager ToolkitScriptManager1;
         ToolkitScriptManager1 = ScriptManager.GetCurrent(this);
         if (ToolkitScriptManager1 == null)

@@ -94,7 +94,7 @@ public class BaseUserControl : System.Web.UI.UserControl, ICommonUserCtl
     }
     /// <summary>
     /// On a BasePage the page's own message handling is used; otherwise the text goes into
-    /// a JavaScript alert, its quotes escaped.
+    /// a JavaScript alert, encoded as a script string.
     /// </summary>
     public void DisplayMessageBox(string strMessage)
     {    //	Displaying MessageBox from pages
@@ -105,7 +105,7 @@ public class BaseUserControl : System.Web.UI.UserControl, ICommonUserCtl
         }
         else
         {
-            strMessage = strMessage.Replace("'", "\\'");
+            strMessage = HttpUtility.JavaScriptStringEncode(strMessage);
             // The fixed key "alert" means a second call on the same request with this control type
             // registers nothing more.
             this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(),

@@ -96,6 +96,7 @@ public class DataAccess : MVPClassLib.DataAccess.IDataAccess
     {
         SqlCommand cmd = (SqlCommand)CreateCommand(procName, @params);
         dataReader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+        sqlConn = null;
     }
     // Utility methods
     public IDbCommand CreateCommand(string procName, IDbDataParameter[] @params)
@@ -143,8 +144,8 @@ public class DataAccess : MVPClassLib.DataAccess.IDataAccess
             devParameter = new SqlParameter(paramName, paramType);
         }
         devParameter.Direction = paramDirection;
-        if(!(devParameter.Direction ==paramDirection && obj ==null ))
-            devParameter.Value=obj;
+        if(!(devParameter.Direction ==ParameterDirection.Output && obj ==null ))
+            devParameter.Value=obj ?? DBNull.Value;
         return devParameter;
     }
 

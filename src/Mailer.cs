@@ -65,10 +65,10 @@ public class Mailer
             {
                 Boolean functionReturnValue = false;
 
-                functionReturnValue = Regex.IsMatch(objMailID, "\\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\\Z");
+                functionReturnValue = Regex.IsMatch(objMailID.Trim(), "\\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\\Z", RegexOptions.IgnoreCase);
 
                 if (functionReturnValue == true)
-                    mail.To.Add(new MailAddress(objMailID));
+                    mail.To.Add(new MailAddress(objMailID.Trim()));
 
             }
         }
@@ -92,7 +92,15 @@ public class Mailer
         objHtml.Text = strHtml;
         mail.Body = objHtml.Text;
         mail.IsBodyHtml = true;
-        SmtpServer.Send(mail);
+        try
+        {
+            SmtpServer.Send(mail);
+        }
+        finally
+        {
+            mail.Dispose();
+            SmtpServer.Dispose();
+        }
     }
 
     public static string SendPageAsMail(string strQueryString)

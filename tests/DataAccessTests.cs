@@ -38,6 +38,10 @@ public class DataAccessTests
         Assert.Equal(0, status);
         Assert.Equal(42, total.Value);
         Assert.Equal("it's!", note.Value);
+        IDbDataParameter noNote = dal.MakeOutParams("@Note", SqlDbType.NVarChar, 40);
+        dal.RunProc("TestAdd", new IDbDataParameter[] { dal.MakeInParams("@A", SqlDbType.Int, 4, 1),
+            dal.MakeInParams("@Label", SqlDbType.NVarChar, 20, null), dal.MakeOutParams("@Total", SqlDbType.Int, 4), noNote });
+        Assert.Equal(DBNull.Value, noNote.Value);
         Assert.Equal(42, dal.RunProc("TestStatus", new IDbDataParameter[] { dal.MakeInParams("@Code", SqlDbType.Int, 4, 21) }));
     }
 
@@ -63,6 +67,7 @@ public class DataAccessTests
             Assert.True(reader.NextResult() && reader.Read());
             Assert.Equal(3.5m, reader["Price"]);
         }
+        Assert.Equal(0, dal.RunProc("TestSets"));
     }
 
     [Fact]

@@ -22,10 +22,10 @@ public class MailTests
         string strSubject = "Full " + Guid.NewGuid();
         string strAttachment = Path.Combine(Path.GetTempPath(), "form-" + Guid.NewGuid() + ".txt");
         File.WriteAllText(strAttachment, "attached form");
-        Mailer.SendMail("one@example.com,not an address,two@example.com", strSubject, "<b>Form</b>", "cc@example.com",
+        Mailer.SendMail("one@example.com,not an address, Two@Example.com", strSubject, "<b>Form</b>", "cc@example.com",
             "from@example.com", "backend", "backend", "127.0.0.1", "2525", new[] { strAttachment });
         string mail = Delivered("Subject: " + strSubject);
-        Assert.Contains("X-RcptTo: one@example.com, two@example.com, cc@example.com", mail);
+        Assert.Contains("X-RcptTo: one@example.com, Two@Example.com, cc@example.com", mail);
         Assert.Contains("From: from@example.com", mail);
         Assert.Contains("content-type: text/html", mail);
         Assert.Contains("<b>Form</b>", mail);

@@ -76,6 +76,10 @@ public class PageTests : IDisposable
         Assert.False(page.bolEnableDisable);
         page.frmMode = BasePage.FormMode.Edit;
         Assert.True(page.bolEnableDisable);
+        NewContext();
+        page.MailPass = "secret";
+        Assert.Equal("secret", page.MailPass);
+        Assert.Null(((StateBag)typeof(Control).GetProperty("ViewState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page))["MailPass"]);
     }
 
     [Fact]
@@ -136,13 +140,13 @@ public class PageTests : IDisposable
         pageControl.Page = page;
         pageControl.DisplayMessageBox("it's done");
         pageControl.CallJavaScriptFunction("go();");
-        Assert.Contains("alert('it\\'s done');", ClientScripts(page));
+        Assert.Contains("alert('it\\u0027s done');", ClientScripts(page));
         Assert.Contains("go();", ClientScripts(page));
         Assert.Equal("Orders", pageControl.FormName);
         Page plainPage = new Page();
         BaseUserControl control = new BaseUserControl();
         control.Page = plainPage;
-        control.DisplayMessageBox("it's done");
-        Assert.Contains("alert('it\\'s done');", ClientScripts(plainPage));
+        control.DisplayMessageBox("it's done</script>");
+        Assert.Contains("alert('it\\u0027s done\\u003c/script\\u003e');", ClientScripts(plainPage));
     }
 }

@@ -61,7 +61,7 @@ public class SiteTests
     {
         SignIn("Default.aspx", "wrong");
         Assert.Equal("/Login.aspx", strUrl);
-        Assert.Contains("alert('The user name or password isn\\'t right.');", strHtml);
+        Assert.Contains("alert('The user name or password isn\\u0027t right.');", strHtml);
         Post(new Dictionary<string, string> { { "txtUserName", "admin" }, { "txtPassword", "admin" }, { "btnSignIn", "Sign in" } });
         Assert.Equal("/Default.aspx", strUrl);
         Assert.Contains("<title>\n\tService Forms\n</title>", strHtml.Replace("\r", ""));

@@ -379,7 +379,10 @@ class TdsSession
         while (r.BaseStream.Position < r.BaseStream.Length)
         {
             string name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2));
-            bool output = (r.ReadByte() & 1) != 0;
+            byte status = r.ReadByte();
+            bool output = (status & 1) != 0;
+            // A parameter sent as DEFAULT: MariaDB's routines have no defaults, so it is missing, as SQL Server says.
+            if ((status & 2) != 0) throw new InvalidOperationException("Procedure or function '" + procedure + "' expects parameter '" + name + "', which was not supplied.");
             TypeInfo type = TypeInfo.Read(r);
             MySqlParameter parameter = command.Parameters.AddWithValue(name, type.ReadValue(r));
             if (output)
