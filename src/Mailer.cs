@@ -63,11 +63,7 @@ public class Mailer
         {
             foreach (string objMailID in toMail.Split(','))
             {
-                Boolean functionReturnValue = false;
-
-                functionReturnValue = Regex.IsMatch(objMailID.Trim(), "\\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\\Z", RegexOptions.IgnoreCase);
-
-                if (functionReturnValue == true)
+                if (Regex.IsMatch(objMailID.Trim(), "\\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\\Z", RegexOptions.IgnoreCase))
                     mail.To.Add(new MailAddress(objMailID.Trim()));
 
             }
