@@ -100,8 +100,7 @@ public class BaseForm : System.Web.UI.Page
 
             if (sp.UserRightsData != null)
             {
-                DataView dv;
-                dv = sp.UserRightsData.DefaultView;
+                DataView dv = sp.UserRightsData.DefaultView;
                 dv.RowFilter = "MENUID=" + MenuId + " and userid=" + UserId;
                 if (dv.ToTable().Rows.Count > 0)
                 {

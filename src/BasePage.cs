@@ -109,7 +109,7 @@ public class BasePage : System.Web.UI.Page
     /// Returns or sets the current form mode. It uses the ViewState as its
     /// backing store.
     /// </summary>
-    public BasePage.FormMode frmMode {
+    public FormMode frmMode {
         get
         {
             object objValue = ViewState["frmMode"];
@@ -733,8 +733,7 @@ public class BasePage : System.Web.UI.Page
     public void DisplayMessageBox(string strMessage)
     {
         strMessage = HttpUtility.JavaScriptStringEncode(strMessage);
-        ScriptManager ToolkitScriptManager1;
-        ToolkitScriptManager1 = ScriptManager.GetCurrent(this);
+        ScriptManager ToolkitScriptManager1 = ScriptManager.GetCurrent(this);
         if (ToolkitScriptManager1 == null)
         {
             ClientScript.RegisterClientScriptBlock(this.GetType(), "alert", "alert('" + strMessage + "');", true);
@@ -750,8 +749,7 @@ public class BasePage : System.Web.UI.Page
     /// <param name="objCtrl"></param>
     public void SetFocusToConrol(Control objCtrl)
     {
-        ScriptManager ToolkitScriptManager1;
-        ToolkitScriptManager1 = ScriptManager.GetCurrent(this);
+        ScriptManager ToolkitScriptManager1 = ScriptManager.GetCurrent(this);
         if (ToolkitScriptManager1 == null)
         {
             objCtrl.Focus();
@@ -768,8 +766,7 @@ public class BasePage : System.Web.UI.Page
     /// <param name="strFunction"></param>
     public void CallJavaScriptFunction(string strFunction)
     {
-        ScriptManager ToolkitScriptManager1;
-        ToolkitScriptManager1 = ScriptManager.GetCurrent(this);
+        ScriptManager ToolkitScriptManager1 = ScriptManager.GetCurrent(this);
         if (ToolkitScriptManager1 == null)
         {
             ClientScript.RegisterClientScriptBlock(this.GetType(), "CallFunction", strFunction, true);

@@ -102,8 +102,7 @@ public class DataAccess : MVPClassLib.DataAccess.IDataAccess
     public IDbCommand CreateCommand(string procName, IDbDataParameter[] @params)
     {
         OpenDB();
-        SqlCommand cmd = null;
-        cmd = new SqlCommand(procName, sqlConn);
+        SqlCommand cmd = new SqlCommand(procName, sqlConn);
         cmd.CommandTimeout = TIMEOUT;
         cmd.CommandType = CommandType.StoredProcedure;
         if (@params != null)
@@ -257,7 +256,7 @@ public class DataAccess : MVPClassLib.DataAccess.IDataAccess
             //if matching, convert and break!
             if (enumNames[i].ToUpper() == strName.ToUpper())
             {
-                enumValue = StringToEnum<System.Data.SqlDbType>(enumNames[i]);
+                enumValue = StringToEnum<SqlDbType>(enumNames[i]);
                 break;
             }
         }
