@@ -905,13 +905,13 @@ public class BasePage : System.Web.UI.Page
             if (UserRights.Length > 0)
             {
                 DataRow User = UserRights[0];
-                var planMaster = (BaseMasterPage)Master;
+                var objMaster = (BaseMasterPage)Master;
                 // Check Rights
-                planMaster.AddButton.Enabled = (User["AddRights"].ToString() == "1" && frmMode == FormMode.Browse);
-                planMaster.EditButton.Enabled = (User["EditRights"].ToString() == "1" && frmMode == FormMode.Browse);
-                planMaster.DeleteButton.Enabled = (User["DeleteRights"].ToString() == "1" && frmMode == FormMode.Browse);
-                planMaster.SaveButton.Enabled = (frmMode != FormMode.Browse);
-                planMaster.CancelButton.Enabled = (frmMode != FormMode.Browse);
+                objMaster.AddButton.Enabled = (User["AddRights"].ToString() == "1" && frmMode == FormMode.Browse);
+                objMaster.EditButton.Enabled = (User["EditRights"].ToString() == "1" && frmMode == FormMode.Browse);
+                objMaster.DeleteButton.Enabled = (User["DeleteRights"].ToString() == "1" && frmMode == FormMode.Browse);
+                objMaster.SaveButton.Enabled = (frmMode != FormMode.Browse);
+                objMaster.CancelButton.Enabled = (frmMode != FormMode.Browse);
             }
         }
     }
